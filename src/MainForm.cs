@@ -459,11 +459,11 @@ namespace SerialPortInfo
 			}
 
 			bs = new BindingSource();
-			dataGridView1.DataSource = bs;
 
 			// The placeholder row makes the grid generate its columns from PortInfo before they
 			// are set to auto-size. The first scan clears it.
 			bs.Add(new PortInfo());
+			dataGridView1.DataSource = bs;
 			foreach (DataGridViewTextBoxColumn column in dataGridView1.Columns)
 			{
 				column.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
