@@ -437,7 +437,6 @@ namespace SerialPortInfo
 		{
 			if (this.WindowState == FormWindowState.Minimized)
 			{
-				this.ShowInTaskbar = false;
 				this.Visible = false;
 			}
 			else

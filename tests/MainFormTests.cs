@@ -49,8 +49,7 @@ namespace SerialPortInfo.Tests
         /// <summary>Starts a scan with start and pumps the message loop until it has ended.</summary>
         void Scan(Action start)
         {
-            BackgroundWorker worker = (BackgroundWorker)typeof(MainForm)
-                .GetField("bwRefresh", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            BackgroundWorker worker = (BackgroundWorker)Field("bwRefresh");
             start();
             Stopwatch watch = Stopwatch.StartNew();
             while (worker.IsBusy && watch.Elapsed.TotalSeconds < 20)
@@ -64,6 +63,11 @@ namespace SerialPortInfo.Tests
         {
             form = new MainForm(options);
             Scan(form.Show);
+        }
+
+        object Field(string name)
+        {
+            return typeof(MainForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
         }
 
         /// <summary>Each grid row as "Number|Status|Name|Manufacture|Caption|DeviceID".</summary>
@@ -122,6 +126,38 @@ namespace SerialPortInfo.Tests
             // The matched entity lacks Manufacturer: WMI throws, and every field is left empty.
             Assert.Equal(Closed(port, "|||"), scan("[Win32_PnPEntity]\nName=Dev (" + port + ")\nCaption=C\nDeviceID=D\n"));
             Assert.Equal(Closed(port, "Unknow Device|||"), scan("[Win32_PnPEntity]\nName=Dev (COM99)\nManufacturer=M\nCaption=C\nDeviceID=D\n"));
+        }
+
+        [Fact]
+        public void TrayMenuShowsTheWindowStartedMinimized()
+        {
+            Start("-m");
+            Assert.False(form.Visible);
+
+            ((NotifyIcon)Field("notifyIcon1")).ContextMenuStrip.Items["ShowMainForm"].PerformClick();
+            Application.DoEvents();
+
+            DataGridView grid = Find<DataGridView>("dataGridView1");
+            Assert.True(form.Visible);
+            Assert.Equal(FormWindowState.Normal, form.WindowState);
+            Assert.True(grid.IsHandleCreated && grid.Visible);
+            Assert.Equal(Ports(), Rows().Select(r => r.Split('|')[0]));
+        }
+
+        [Fact]
+        public void TrayClickWhileMinimizedShowsPopup()
+        {
+            string[] ports = Ports();
+            Start("-m");
+
+            Scan(() => typeof(MainForm).GetMethod("notifyIcon1_MouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(form, new object[] { null, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) }));
+
+            NotifyForm popup = Application.OpenForms.OfType<NotifyForm>().Single();
+            Assert.Equal(ports.Length + (ports.Length > 1 ? " devices found" : " device found"),
+                popup.Controls.OfType<Label>().Single(l => !(l is LinkLabel)).Text);
+            Assert.Equal(ports, popup.Controls.OfType<LinkLabel>().Select(l => l.Text.Split(' ')[0]));
+            popup.Dispose();
         }
     }
 }
