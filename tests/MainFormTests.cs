@@ -41,9 +41,9 @@ namespace SerialPortInfo.Tests
             return (T)form.Controls.Find(name, true).Single();
         }
 
-        string Status()
+        ToolStripItem Status()
         {
-            return Find<StatusStrip>("ssStatus").Items["tsslStatus"].Text;
+            return Find<StatusStrip>("ssStatus").Items["tsslStatus"];
         }
 
         /// <summary>Starts a scan with start and pumps the message loop until it has ended.</summary>
@@ -62,6 +62,8 @@ namespace SerialPortInfo.Tests
         void Start(params string[] options)
         {
             form = new MainForm(options);
+            // The designer's status text is "Complete": cleared, only the scan can set it again.
+            Status().Text = "";
             Scan(form.Show);
         }
 
@@ -94,7 +96,7 @@ namespace SerialPortInfo.Tests
             Start();
 
             string[] rows = Rows();
-            Assert.Equal("Complete", Status());
+            Assert.Equal("Complete", Status().Text);
             Assert.Equal(ports, rows.Select(r => r.Split('|')[0]));
             Assert.Equal(Closed(port, "USB Serial Port (" + port + ")|FTDI|USB Serial Port (" + port + ")|FTDIBUS\\0001"), rows[0]);
             Assert.All(rows.Skip(1), r => Assert.Contains("|Unknow Device|", r));
