@@ -68,7 +68,7 @@ namespace SerialPortInfo
 			}
 			public override int GetHashCode()
 			{
-				if (deviceID != null)
+				if (deviceID == null)
 				{
 					return 0;
 				}
@@ -358,6 +358,7 @@ namespace SerialPortInfo
 				{
 					if (bwRefresh.CancellationPending)
 					{
+						obj.Dispose();
 						break;
 					}
 					foreach (string portName in portNames)
@@ -370,6 +371,7 @@ namespace SerialPortInfo
 							break;
 						}
 					}
+					obj.Dispose();
 					if (portNames.Count == 0)
 					{
 						break;
@@ -396,6 +398,8 @@ namespace SerialPortInfo
 					ManagementClass objPnP = new ManagementClass("Win32_PnPEntity");
 					ManagementObjectCollection objPnPCol = objPnP.GetInstances();
 					scanObjects(ref portNames, objPnPCol, MObjType.PNP);
+					objPnPCol.Dispose();
+					objPnP.Dispose();
 				}
 
 				if (portNames.Count != 0)
@@ -403,6 +407,8 @@ namespace SerialPortInfo
 					ManagementClass objSP = new ManagementClass("Win32_SerialPort");
 					ManagementObjectCollection objSPCol = objSP.GetInstances();
 					scanObjects(ref portNames, objSPCol, MObjType.SerialPort);
+					objSPCol.Dispose();
+					objSP.Dispose();
 				}
 
 				if (portNames.Count != 0)
@@ -410,6 +416,8 @@ namespace SerialPortInfo
 					ManagementClass objModem = new ManagementClass("Win32_POTSModem");
 					ManagementObjectCollection objModemCol = objModem.GetInstances();
 					scanObjects(ref portNames, objModemCol, MObjType.Modem);
+					objModemCol.Dispose();
+					objModem.Dispose();
 				}
 
 				if (portNames.Count != 0)

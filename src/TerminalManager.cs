@@ -72,7 +72,8 @@ namespace SerialPortInfo
         public TerminalManager(string[] str)
         {
 
-            // A later -T or -B option overrides an earlier one.
+            // A later -T option naming an existing file, or a later -B option, overrides an
+            // earlier one.
             for (int i = 0; i < str.Count(); i++)
             {
                 if (str[i].ToUpper().StartsWith("-T"))
@@ -81,13 +82,13 @@ namespace SerialPortInfo
                     switch (str[i].ToUpper())
                     {
                         case "-TA":
-                            // The path must follow the option. The terminal and template are set
-                            // only if that file exists.
+                            // The path must follow the option. The path, terminal and template are
+                            // set only if that file exists.
                             if (str.Count() - i - 1 >= 1)
                             {
-                                path = str[i + 1];
-                                if (File.Exists(path))
+                                if (File.Exists(str[i + 1]))
                                 {
+                                    path = str[i + 1];
                                     terminal = Terminal.Acknowrich;
                                     option = "/ns /os%LCOM%";
                                 }
@@ -97,10 +98,9 @@ namespace SerialPortInfo
                         case "-TT":
                             if (str.Count() - i - 1 >= 1)
                             {
-                                path = str[i + 1];
-
-                                if (File.Exists(path))
+                                if (File.Exists(str[i + 1]))
                                 {
+                                    path = str[i + 1];
                                     terminal = Terminal.TeraTerm;
                                     option = "/C=%COMN% /BAUD=%BAUD%";
                                 }
@@ -110,10 +110,9 @@ namespace SerialPortInfo
                         case "-TP":
                             if (str.Count() - i - 1 >= 1)
                             {
-                                path = str[i + 1];
-
-                                if (File.Exists(path))
+                                if (File.Exists(str[i + 1]))
                                 {
+                                    path = str[i + 1];
                                     terminal = Terminal.Putty;
                                     option = "-serial %LCOM% -sercfg %BAUD%,%DLEN%,%PRTY%,%STOP%,%FLOW%";
                                 }
@@ -124,10 +123,9 @@ namespace SerialPortInfo
                             // app.exe "%COM% %BAUD%".
                             if (str.Count() - i - 1 >= 2)
                             {
-                                path = str[i + 1];
-
-                                if (File.Exists(path))
+                                if (File.Exists(str[i + 1]))
                                 {
+                                    path = str[i + 1];
                                     terminal = Terminal.Other;
                                     option = str[i + 2];
                                 }
@@ -167,8 +165,9 @@ namespace SerialPortInfo
         }
 
         /// <summary>
-        /// Returns false when no terminal is set or the dialog is cancelled. ComName must start
-        /// with a three-letter prefix such as COM, because %COMN% drops its first three characters.
+        /// Returns false when no terminal is set, the dialog is cancelled or the terminal cannot be
+        /// started. ComName must start with a three-letter prefix such as COM, because %COMN%
+        /// drops its first three characters.
         /// </summary>
         public bool OpenTerminal(String ComName)
         {
@@ -290,9 +289,10 @@ namespace SerialPortInfo
                     e is System.ComponentModel.Win32Exception ||
                     e is ObjectDisposedException)
                 {
-                    // A failed launch sets the terminal to NotSet, so later calls on this instance
-                    // return false.
+                    // A failed launch returns false and sets the terminal to NotSet, so later
+                    // calls on this instance return false too.
                     this.terminal = Terminal.NotSet;
+                    return false;
                 }
                 else
                 {

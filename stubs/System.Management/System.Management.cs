@@ -10,7 +10,7 @@ using System.IO;
 
 namespace System.Management
 {
-    public class ManagementClass
+    public class ManagementClass : IDisposable
     {
         private string className;
 
@@ -50,9 +50,14 @@ namespace System.Management
             }
             return instances;
         }
+
+        public void Dispose()
+        {
+            // The class holds nothing but its name.
+        }
     }
 
-    public class ManagementObjectCollection : IEnumerable
+    public class ManagementObjectCollection : IEnumerable, IDisposable
     {
         private List<ManagementObject> instances = new List<ManagementObject>();
 
@@ -65,9 +70,14 @@ namespace System.Management
         {
             return instances.GetEnumerator();
         }
+
+        public void Dispose()
+        {
+            instances.Clear();
+        }
     }
 
-    public class ManagementObject
+    public class ManagementObject : IDisposable
     {
         internal Dictionary<string, string> Properties = new Dictionary<string, string>();
 
@@ -78,6 +88,11 @@ namespace System.Management
                 throw new ManagementException("Not found");
             }
             return Properties[propertyName];
+        }
+
+        public void Dispose()
+        {
+            Properties.Clear();
         }
     }
 
